@@ -20,7 +20,7 @@ public class RW_WorldPart {
         Waypoints = new List<RW_Waypoint>();
 
         // X wraps around the grid (64 becomes 0, -1 becomes 63), but only by one step. Y is never
-        // wrapped. QuadroX/QuadroY keep the unwrapped values, and GetWaypoints uses them.
+        // wrapped. QuadroX/QuadroY keep the unwrapped values, for the texture offset and GetWaypoints.
         if (quadro_x > 63)
         {
             quadro_x = 0;
@@ -40,8 +40,8 @@ public class RW_WorldPart {
         t2.LoadImage(heightAsset.bytes);
 
         // The tile goes in at its absolute pixel offset minus the manager's start pixel. For
-        // example, with quadro_x 5 and PxAbsQuadroStartX 1024, it lands at x 256.
-        RW_WorldManager.instance.World.SetPixels(256 * quadro_x - RW_WorldManager.instance.PxAbsQuadroStartX, 256 * quadro_y - RW_WorldManager.instance.PxAbsQuadroStartY, 256, 256, t2.GetPixels());
+        // example, with QuadroX 5 and PxAbsQuadroStartX 1024, it lands at x 256.
+        RW_WorldManager.instance.World.SetPixels(256 * QuadroX - RW_WorldManager.instance.PxAbsQuadroStartX, 256 * quadro_y - RW_WorldManager.instance.PxAbsQuadroStartY, 256, 256, t2.GetPixels());
         RW_WorldManager.instance.World.Apply();
 
         TextureSet = 1;

@@ -1,0 +1,4 @@
+// Aeroporto
+public class RW_Airport : RW_Waypoint
+{
+}

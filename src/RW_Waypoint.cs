@@ -1,0 +1,4 @@
+// Punto di navigazione
+public class RW_Waypoint : RW_Coordinate
+{
+}

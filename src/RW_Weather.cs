@@ -1,0 +1,4 @@
+// Punto meteo
+public class RW_Weather : RW_Coordinate
+{
+}
