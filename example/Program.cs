@@ -78,7 +78,7 @@ if (args.Length > 0)
 	remoteConfig.ConfigUrlPrefix = args[0];
 }
 
-// World around Rome, and the map zoomed in on it
+// World around Rome, and the map zoomed in on its tile
 GameObject world = Create("World", null);
 RW_WorldManager worldManager = world.AddComponent<RW_WorldManager>();
 worldManager.CurrentLatitude = 41.9028f;
@@ -86,9 +86,9 @@ worldManager.CurrentLongitude = 12.4964f;
 worldManager.settings = Resources.Load("rworld/settings") as Texture2D;
 
 GameObject map = Create("Map", null);
-map.transform.localPosition = new Vector3(-0.1f, 0.5f, 0.0f);
+map.transform.localPosition = new Vector3(-0.219f, -0.595f, 0.0f);
 GameObject mapCamera = Create("MapCamera", null);
-mapCamera.AddComponent<Camera>().orthographicSize = 0.05f;
+mapCamera.AddComponent<Camera>().orthographicSize = 0.03f;
 GameObject detail = Create("MapDetail", map.transform);
 Renderer detailRenderer = detail.AddComponent<Renderer>();
 MapDetail mapDetail = detail.AddComponent<MapDetail>();

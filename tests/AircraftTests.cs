@@ -166,6 +166,15 @@ public class AircraftTests : SceneTest
 		return smoke;
 	}
 
+	// A frame in the given state, then one on the ground
+	static void Touchdown(Aereo aereo, eAereoState before)
+	{
+		aereo.Stato = before;
+		Frames(1);
+		aereo.Stato = eAereoState.ATERRA;
+		Frames(1);
+	}
+
 	[Fact]
 	public void WheelSmoke()
 	{
@@ -175,10 +184,7 @@ public class AircraftTests : SceneTest
 		Frames(5);
 		Assert.False(smoke.emit);
 
-		aereo.Stato = eAereoState.IN_VOLO;
-		Frames(1);
-		aereo.Stato = eAereoState.ATERRA;
-		Frames(1);
+		Touchdown(aereo, eAereoState.IN_VOLO);
 		Assert.True(smoke.emit);
 		Frames(25);
 		Assert.True(smoke.emit);
@@ -189,10 +195,7 @@ public class AircraftTests : SceneTest
 		// In replay the wheel collider goes off at touchdown
 		Master.Replay = true;
 		Master.GameState = eGameState.GAMEOVER;
-		aereo.Stato = eAereoState.IN_VOLO;
-		Frames(1);
-		aereo.Stato = eAereoState.ATERRA;
-		Frames(1);
+		Touchdown(aereo, eAereoState.IN_VOLO);
 		Assert.True(smoke.emit);
 		Assert.False(collider.enabled);
 	}
@@ -201,23 +204,17 @@ public class AircraftTests : SceneTest
 	public void WheelSmokeIsArmedAgainOnlyByFlight()
 	{
 		Aereo aereo = Aircraft();
-		ParticleEmitter smoke = Wheel(out WheelCollider collider);
+		ParticleEmitter smoke = Wheel(out _);
 		Frames(1);
 		aereo.Stato = eAereoState.ATERRA;
 		Frames(40);
 		Assert.False(smoke.emit);
 
 		// Bouncing on the deck without flying gives no second puff
-		aereo.Stato = eAereoState.CRASHLAND;
-		Frames(1);
-		aereo.Stato = eAereoState.ATERRA;
-		Frames(1);
+		Touchdown(aereo, eAereoState.CRASHLAND);
 		Assert.False(smoke.emit);
 
-		aereo.Stato = eAereoState.IN_VOLO;
-		Frames(1);
-		aereo.Stato = eAereoState.ATERRA;
-		Frames(1);
+		Touchdown(aereo, eAereoState.IN_VOLO);
 		Assert.True(smoke.emit);
 	}
 }

@@ -103,7 +103,7 @@ public class SceneryTests : SceneTest
 
 		music.Play();
 		Assert.True(source.isPlaying);
-		Assert.Contains(source.clip.name, music.ClipResources[0] + music.ClipResources[1]);
+		Assert.Contains("music/" + source.clip.name, music.ClipResources);
 
 		source.Pause();
 		source.clip = null;
