@@ -43,10 +43,10 @@ public class CockpitMove : MonoBehaviour
 	{
 		if (Master.GameState == eGameState.PLAYING && Master.Paused == false)
 		{
-			// Se il suono non e' in riproduzione blocco
+			// Se il suono non e' in riproduzione lo riprendo
 			if (GetComponent<AudioSource>().isPlaying == false)
 			{
-				GetComponent<AudioSource>().Pause();
+				GetComponent<AudioSource>().UnPause();
 			}
 
 			// Chiusura

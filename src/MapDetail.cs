@@ -146,13 +146,14 @@ public class MapDetail : MonoBehaviour
 		
         string request_Airspace00 = String.Format("rworld/menu/Airspaces/Airspaces_{0:00}_{1:00}", quadro_x + 1, quadro_y + 1);
 		
-        // Each mesh is assigned only if the view is still on the requested tile; after a move the
-        // remaining loads are skipped.
+        // Each mesh is loaded only if the view is still on the requested tile, and assigned only if
+        // no zoom out or newer load has replaced the request meanwhile.
         if ((qx == quadro_x) && (qy == quadro_y)) 
         {
             ResourceRequest requestedAirspace00 = Resources.LoadAsync(request_Airspace00, typeof(Mesh));
             yield return requestedAirspace00;
-            this.Airspace00.sharedMesh = requestedAirspace00.asset as Mesh;
+            if ((qx == airspace_quadro_x) && (qy == airspace_quadro_y))
+                this.Airspace00.sharedMesh = requestedAirspace00.asset as Mesh;
         }
 
         string request_Airspace10 = String.Format("rworld/menu/Airspaces/Airspaces_{0:00}_{1:00}", quadro_x + 2, quadro_y + 1);
@@ -160,7 +161,8 @@ public class MapDetail : MonoBehaviour
         {
             ResourceRequest requestedAirspace10 = Resources.LoadAsync(request_Airspace10, typeof(Mesh));
             yield return requestedAirspace10;
-            this.Airspace10.sharedMesh = requestedAirspace10.asset as Mesh;
+            if ((qx == airspace_quadro_x) && (qy == airspace_quadro_y))
+                this.Airspace10.sharedMesh = requestedAirspace10.asset as Mesh;
         }
 		
         string request_Airspace01 = String.Format("rworld/menu/Airspaces/Airspaces_{0:00}_{1:00}", quadro_x + 1, quadro_y + 2);
@@ -168,7 +170,8 @@ public class MapDetail : MonoBehaviour
         {
             ResourceRequest requestedAirspace01 = Resources.LoadAsync(request_Airspace01, typeof(Mesh));
             yield return requestedAirspace01;
-            this.Airspace01.sharedMesh = requestedAirspace01.asset as Mesh;
+            if ((qx == airspace_quadro_x) && (qy == airspace_quadro_y))
+                this.Airspace01.sharedMesh = requestedAirspace01.asset as Mesh;
         }
 		
         string request_Airspace11 = String.Format("rworld/menu/Airspaces/Airspaces_{0:00}_{1:00}", quadro_x + 2, quadro_y + 2);
@@ -176,7 +179,8 @@ public class MapDetail : MonoBehaviour
         {
             ResourceRequest requestedAirspace11 = Resources.LoadAsync(request_Airspace11, typeof(Mesh));
             yield return requestedAirspace11;
-            this.Airspace11.sharedMesh = requestedAirspace11.asset as Mesh;
+            if ((qx == airspace_quadro_x) && (qy == airspace_quadro_y))
+                this.Airspace11.sharedMesh = requestedAirspace11.asset as Mesh;
 			
             Debug.Log(string.Format("BEFORE SAVING QX:{0} QY:{1} AQX:{2} AQY:{3} cameraRef.orthographicSize:{4}", quadro_x, quadro_y, airspace_quadro_x, airspace_quadro_y, cameraRef.orthographicSize));
             Debug.Log(string.Format("POST SAVING QX:{0} QY:{1} AQX:{2} AQY:{3} cameraRef.orthographicSize:{4}", quadro_x, quadro_y, airspace_quadro_x, airspace_quadro_y, cameraRef.orthographicSize));
@@ -247,8 +251,11 @@ public class MapDetail : MonoBehaviour
                             asset = emptyElevationMap;
                         }
 
-                        assetCache.Add(key, asset);
+                        assetCache[key] = asset;
                     }
+
+                    if (reference != loadRequestReference)
+                        break;
 
                     // Write to memory
                     WritePixel(asset, blockX, blockY);
@@ -305,8 +312,11 @@ public class MapDetail : MonoBehaviour
                             asset = emptyElevationMap;
                         }
 
-                        assetCache.Add(key, asset);
+                        assetCache[key] = asset;
                     }
+
+                    if (reference != loadRequestReference)
+                        break;
 
                     // Write to memory
                     WritePixel(asset, blockX, blockY);
@@ -355,8 +365,11 @@ public class MapDetail : MonoBehaviour
                             asset = emptyElevationMap;
                         }
 
-                        assetCache.Add(key, asset);
+                        assetCache[key] = asset;
                     }
+
+                    if (reference != loadRequestReference)
+                        break;
 
                     // Write to memory
                     WritePixel(asset, blockX, blockY);

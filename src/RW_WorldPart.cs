@@ -42,6 +42,7 @@ public class RW_WorldPart {
         // The tile goes in at its absolute pixel offset minus the manager's start pixel. For
         // example, with QuadroX 5 and PxAbsQuadroStartX 1024, it lands at x 256.
         RW_WorldManager.instance.World.SetPixels(256 * QuadroX - RW_WorldManager.instance.PxAbsQuadroStartX, 256 * quadro_y - RW_WorldManager.instance.PxAbsQuadroStartY, 256, 256, t2.GetPixels());
+        UnityEngine.Object.Destroy(t2);
         RW_WorldManager.instance.World.Apply();
 
         TextureSet = 1;

@@ -72,6 +72,8 @@ public class RemoteConfig : MonoBehaviour {
 			}
 			else
 				Debug.Log(w.error);
+
+			w.Dispose();
 		}
 	}
 }

@@ -69,6 +69,11 @@ public class MapTests : SceneTest
 		map.cameraRef.orthographicSize = 0.2f;
 		Frames(1);
 		Assert.Null(map.Airspace00.sharedMesh);
+		map.cameraRef.orthographicSize = 0.03f;
+		Frames(1);
+		map.cameraRef.orthographicSize = 0.2f;
+		Frames(10);
+		Assert.Null(map.Airspace00.sharedMesh);
 		map.map.localPosition += new Vector3(0f, 0.0625f, 0f);
 		Frames(2);
 		Assert.False(renderer.enabled);

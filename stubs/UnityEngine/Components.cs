@@ -59,9 +59,11 @@ namespace UnityEngine
 	{
 		public AudioClip clip { get; set; }
 		public bool isPlaying { get; private set; }
+		bool paused;
 
-		public void Play() { isPlaying = true; }
-		public void Pause() { isPlaying = false; }
+		public void Play() { isPlaying = true; paused = false; }
+		public void Pause() { paused |= isPlaying; isPlaying = false; }
+		public void UnPause() { isPlaying |= paused; paused = false; }
 	}
 
 	public class Collider : Component

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Net.NetworkInformation;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -57,14 +58,22 @@ namespace UnityEngine
 		}
 	}
 
-	public class WWW
+	// Dispose cancels a download still running and releases the request.
+	public class WWW : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient();
+		readonly CancellationTokenSource cancel = new CancellationTokenSource();
 		readonly Task<string> request;
 
 		public WWW(string url)
 		{
-			request = client.GetStringAsync(url);
+			request = client.GetStringAsync(url, cancel.Token);
+		}
+
+		public void Dispose()
+		{
+			cancel.Cancel();
+			cancel.Dispose();
 		}
 
 		public bool isDone { get { return request.IsCompleted; } }
