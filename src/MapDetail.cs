@@ -216,13 +216,13 @@ public class MapDetail : MonoBehaviour
                 // Marks the texture invalid while it is half rewritten, so an interrupted load
                 // forces a full reload next time.
                 textured_QuadroX = textured_QuadroY = -100;
-                int ty = LerpQuadroY(request_quadroY + blockY);
+                int ty = WrapQuadroY(request_quadroY + blockY);
                 for (int blockX = 0; blockX < 4; blockX++) {
                     yield return null;
                     if (reference != loadRequestReference)
                         break;
 
-                    int tx = LerpQuadroX(request_quadroX + blockX);
+                    int tx = WrapQuadroX(request_quadroX + blockX);
                     string key = String.Format ("rworld/heights/heightdata_{0:00}_{1:00}", tx, ty);
                     TextAsset asset;
 
@@ -279,13 +279,13 @@ public class MapDetail : MonoBehaviour
                 }
 
                 textured_QuadroX = textured_QuadroY = -100;
-                int tx = LerpQuadroX(request_quadroX + blockX);
+                int tx = WrapQuadroX(request_quadroX + blockX);
                 for (int blockY = 0; blockY < 4; blockY++) {
                     yield return null;
                     if (reference != loadRequestReference)
                         break;
 
-                    int ty = LerpQuadroY(request_quadroY + blockY);
+                    int ty = WrapQuadroY(request_quadroY + blockY);
                     string key = String.Format ("rworld/heights/heightdata_{0:00}_{1:00}", tx, ty);
                     TextAsset asset;
 
@@ -329,7 +329,7 @@ public class MapDetail : MonoBehaviour
             textured_QuadroX = textured_QuadroY = -100;
             for (int blockX = 0 ; blockX < 4 ; ++blockX) 
             {
-                int tx = LerpQuadroX(request_quadroX + blockX);
+                int tx = WrapQuadroX(request_quadroX + blockX);
                 if (reference != loadRequestReference)
                     break;
 
@@ -338,7 +338,7 @@ public class MapDetail : MonoBehaviour
                     if (reference != loadRequestReference)
                         break;
 
-                    int ty = LerpQuadroY(request_quadroY + blockY);
+                    int ty = WrapQuadroY(request_quadroY + blockY);
                     string key = String.Format ("rworld/heights/heightdata_{0:00}_{1:00}", tx, ty);
                     TextAsset asset;
 
@@ -404,7 +404,7 @@ public class MapDetail : MonoBehaviour
     /// Wraps a column into 0..63. It corrects one wrap only, which is enough for offsets of up to 3
     /// from a valid tile.
     /// </summary>
-    private int LerpQuadroX(int tx) 
+    private int WrapQuadroX(int tx) 
     {
         if (tx < 0) tx += 64;
         if (tx > 63) tx -= 64;
@@ -414,7 +414,7 @@ public class MapDetail : MonoBehaviour
     /// <summary>
     /// Wraps a row into 0..41, correcting at most one wrap.
     /// </summary>
-    private int LerpQuadroY(int ty) {
+    private int WrapQuadroY(int ty) {
         if (ty < 0) ty += 42;
         if (ty > 41) ty -= 42;
         return ty;

@@ -79,8 +79,8 @@ public class RW_Coordinate {
     public static Rect GetArea (RW_Coordinate start, RW_Coordinate end)
     {
         var xDistance = Mathf.Abs (start.Longitude - end.Longitude);
-        var yDirtance = Mathf.Abs(start.Latitude - end.Latitude);
-        return new Rect(Mathf.Min(start.Longitude, end.Longitude), Mathf.Min(start.Latitude, end.Latitude), xDistance, yDirtance);
+        var yDistance = Mathf.Abs(start.Latitude - end.Latitude);
+        return new Rect(Mathf.Min(start.Longitude, end.Longitude), Mathf.Min(start.Latitude, end.Latitude), xDistance, yDistance);
     }
     
     /// <summary>

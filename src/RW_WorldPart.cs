@@ -36,13 +36,13 @@ public class RW_WorldPart {
         {
             heightAsset = BundleCache.LoadFromResourcesOrBundle("rworld/heights", "heightdata_0", "scene6resources") as TextAsset;
         }
-        Texture2D t2 = new Texture2D(256, 256, TextureFormat.RGB24, false);
-        t2.LoadImage(heightAsset.bytes);
+        Texture2D tile = new Texture2D(256, 256, TextureFormat.RGB24, false);
+        tile.LoadImage(heightAsset.bytes);
 
         // The tile goes in at its absolute pixel offset minus the manager's start pixel. For
         // example, with QuadroX 5 and PxAbsQuadroStartX 1024, it lands at x 256.
-        RW_WorldManager.instance.World.SetPixels(256 * QuadroX - RW_WorldManager.instance.PxAbsQuadroStartX, 256 * quadro_y - RW_WorldManager.instance.PxAbsQuadroStartY, 256, 256, t2.GetPixels());
-        UnityEngine.Object.Destroy(t2);
+        RW_WorldManager.instance.World.SetPixels(256 * QuadroX - RW_WorldManager.instance.PxAbsQuadroStartX, 256 * quadro_y - RW_WorldManager.instance.PxAbsQuadroStartY, 256, 256, tile.GetPixels());
+        UnityEngine.Object.Destroy(tile);
         RW_WorldManager.instance.World.Apply();
 
         TextureSet = 1;
@@ -70,10 +70,10 @@ public class RW_WorldPart {
         // again for the same tile adds them a second time.
         List<RW_Airport> airports_in_quadro = (from a in RW_Main.Airports where QuadroCoords.Contains(a.Coordinate) select a).ToList();
       
-     	foreach (RW_Airport indexToAirport in airports_in_quadro)
+     	foreach (RW_Airport airport in airports_in_quadro)
         {
-            RW_WorldManager.instance.Airports.Add(indexToAirport);
-            RW_WorldManager.instance.Waypoints.Add(indexToAirport);
+            RW_WorldManager.instance.Airports.Add(airport);
+            RW_WorldManager.instance.Waypoints.Add(airport);
         }
 
 		RW_WorldManager.instance.Buildings.AddRange((from a in RW_Main.Buildings where QuadroCoords.Contains(a.Coordinate) select a).ToList());
