@@ -23,7 +23,7 @@ public class CarrierWire : ReplayObject
 	// Inizializzazione
 	void Awake()
 	{
-		// Line rendere
+		// Line renderer
 		linerenderer = GetComponent<LineRenderer>();
 		// Two vertices in local space keep the idle wire straight between its ends and moving with
 		// the carrier.

@@ -13,9 +13,6 @@ public class Collisione : MonoBehaviour
 	/// </summary>
 	public string IgnoreColliders = string.Empty;
 
-	private static Dictionary<string, int> wa;
-	private static Dictionary<string, int> wb;
-
 	// Rotte sulla terra / portaerei
 	void OnTriggerEnter(Collider other)
     {

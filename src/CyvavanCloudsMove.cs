@@ -4,7 +4,6 @@ using UnityEngine;
 public class CyvavanCloudsMove : MonoBehaviour
 {
 	private Material mat;
-	private float waveScale;
 	private Vector4 waveSpeed = new Vector4(4.0f, 2.0f, -4.0f, 3.0f);
 	private Vector3 lastPosition = Vector3.zero;
 	private Vector4 offset4;
@@ -22,10 +21,8 @@ public class CyvavanCloudsMove : MonoBehaviour
 			// is still zero, so the offset jumps once.
 			Vector3 velocity = (Level.ActiveLevel.ActiveAircraft.transform.position - lastPosition) / Time.deltaTime;
 			lastPosition = Level.ActiveLevel.ActiveAircraft.transform.position;
-			float velocityForwardComponent = 100.0f;
-			velocityForwardComponent = Vector3.Project(velocity, Vector3.back).magnitude;
-			float velocityRightComponent = 0.0f;
-			velocityRightComponent = Vector3.Project(velocity, Vector3.right).magnitude;
+			float velocityForwardComponent = Vector3.Project(velocity, Vector3.back).magnitude;
+			float velocityRightComponent = Vector3.Project(velocity, Vector3.right).magnitude;
 			Vector3 crossForward = Vector3.Cross(velocity, Vector3.back);
 			Vector3 crossRight = Vector3.Cross(velocity, Vector3.right);
 			// Projection magnitudes lose the sign. crossRight.y equals velocity.z and

@@ -6,10 +6,6 @@ public class RandomMusic : MonoBehaviour
 	int index = 0;
 	AudioSource audioSource;
 
-	public RandomMusic()
-	{
-	}
-
 	public void PlayClip(int _index)
 	{
 		index = _index;

@@ -43,7 +43,7 @@ public class WheelSmoke : MonoBehaviour
                 armed = true;
             }
         }
-        else if(armed)
+        else
         {
             if (Master.Replay)
             {
