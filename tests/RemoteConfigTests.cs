@@ -49,17 +49,22 @@ public class RemoteConfigTests : SceneTest
 		}
 	}
 
-	// Starts a RemoteConfig and gives its download a second
-	static void RunConfig(string prefix)
+	// Starts a RemoteConfig and runs frames until its log shows the text, for at most 30 s; returns the log
+	static string RunConfig(string prefix, string until)
 	{
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
 		GameObject go = Create("RemoteConfig");
 		go.AddComponent<RemoteConfig>().ConfigUrlPrefix = prefix;
 		go.SetActive(true);
-		for (int i = 0; i < 100; i++)
+		for (int i = 0; i < 3000 && !log.ToString().Contains(until); i++)
 		{
 			Frames(1);
 			Thread.Sleep(10);
 		}
+		Console.SetOut(console);
+		return log.ToString();
 	}
 
 	[Fact]
@@ -68,7 +73,7 @@ public class RemoteConfigTests : SceneTest
 		using ConfigServer server = new ConfigServer("/f18/cfg_google.txt", "volume=7\nads=\nnote=a=b");
 		PlayerPrefs.DeleteKey("LastDownloadConfig");
 		PlayerPrefs.SetString("ads", "on");
-		RunConfig(server.Prefix + "/f18");
+		RunConfig(server.Prefix + "/f18", "note=a=b");
 
 		Assert.Equal(new[] { "/f18/cfg_google.txt" }, server.Requests);
 		Assert.Equal("7", PlayerPrefs.GetString("volume", null));
@@ -81,21 +86,17 @@ public class RemoteConfigTests : SceneTest
 	{
 		using ConfigServer server = new ConfigServer("/f18/cfg_google.txt", "volume=8");
 		PlayerPrefs.SetString("LastDownloadConfig", DateTime.Now.AddHours(-23).Ticks.ToString());
-		RunConfig(server.Prefix + "/f18");
+		RunConfig(server.Prefix + "/f18", "SKIP");
 		Assert.Empty(server.Requests);
 
 		// The full version asks for its own file, which the server lacks
 		PlayerPrefs.DeleteKey("LastDownloadConfig");
 		PlayerPrefs.DeleteKey("volume");
 		Master.LiteVersion = false;
-		TextWriter console = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		RunConfig(server.Prefix + "/f18");
-		Console.SetOut(console);
+		string log = RunConfig(server.Prefix + "/f18", ": 404");
 
 		Assert.Equal(new[] { "/f18/cfg_pro_google.txt" }, server.Requests);
-		Assert.Contains("404", log.ToString());
+		Assert.Contains(": 404", log);
 		Assert.False(PlayerPrefs.HasKey("volume"));
 	}
 }
